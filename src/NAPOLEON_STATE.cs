@@ -1,0 +1,9 @@
+/// <summary>
+/// Records whether a player is Napoleon, the adjutant, or neither.
+/// </summary>
+internal enum NAPOLEON_STATE
+{
+    NEUTRAL,
+    NAPOLEON,
+    ADJUTANT
+}
