@@ -54,6 +54,11 @@ public class Data
 		return str;
 	}
 
+	internal string CharacterImage(CHARACTER id)
+	{
+		return CharacterImage((int)id);
+	}
+
 	public string GetCharacterName(int id)
 	{
 		string str = string.Empty;
@@ -97,6 +102,11 @@ public class Data
 		}
 
 		return str;
+	}
+
+	internal string GetCharacterName(CHARACTER id)
+	{
+		return GetCharacterName((int)id);
 	}
 
 	/// <summary>

@@ -147,7 +147,7 @@ public class GameManager : MonoBehaviour {
 				playerName[i] = "？？？";
 			}
 			else{	//ロックされていなければ名前をゲット
-				playerName[i] = data.GetCharacterName((CHARASTER_ID)characterID[i]);
+				playerName[i] = data.GetCharacterName((CHARACTER)characterID[i]);
 			}
 		}
 
@@ -480,7 +480,7 @@ public class GameManager : MonoBehaviour {
 				string napoleonName = "";
 
 				if(SingletonMonoBehaviour<DataManager>.Instance.characterLock[characterID[napoleonNum]]){
-					napoleonName = data.GetCharacterName((CHARASTER_ID)characterID[napoleonNum]);
+					napoleonName = data.GetCharacterName((CHARACTER)characterID[napoleonNum]);
 				}
 				else{
 					napoleonName = "？？？";
@@ -916,7 +916,7 @@ public class GameManager : MonoBehaviour {
 						string adjutantName = "";
 
 						if(SingletonMonoBehaviour<DataManager>.Instance.characterLock[characterID[adjutantNum]]){
-							adjutantName = data.GetCharacterName((CHARASTER_ID)characterID[adjutantNum]);
+							adjutantName = data.GetCharacterName((CHARACTER)characterID[adjutantNum]);
 						}
 						else{
 							adjutantName = "？？？";
@@ -1024,7 +1024,7 @@ public class GameManager : MonoBehaviour {
 				child.GetComponent<CardData>().SetState( CARDSTATE.NONE );	//触れないようにして終了
 			}
 			CutIn cutIn = GameObject.Find("Canvas/Panel/CutInBack").GetComponent<CutIn>();
-			cutIn.SetCutIn("Image/Main/CutIn/" + data.CharacterImage((CHARASTER_ID)characterID[turnPlayer]));
+			cutIn.SetCutIn("Image/Main/CutIn/" + data.CharacterImage((CHARACTER)characterID[turnPlayer]));
 			yield return cutIn.StartCoroutine("Move");
 		}
 
@@ -1226,7 +1226,7 @@ public class GameManager : MonoBehaviour {
 
 		if(isNapoleonVictory && napoleonNum == 0 && SingletonMonoBehaviour<DataManager>.Instance.edLock[characterID[adjutantNum]]&&
 		   !SingletonMonoBehaviour<DataManager>.Instance.talkED[characterID[adjutantNum]]){	//自身が副官キャラで、
-			SingletonMonoBehaviour<DataManager>.Instance.SetStoryName(data.CharacterImage((CHARASTER_ID)characterID[adjutantNum]) + "ED");
+			SingletonMonoBehaviour<DataManager>.Instance.SetStoryName(data.CharacterImage((CHARACTER)characterID[adjutantNum]) + "ED");
 			GameObject.Find("Canvas/Panel/UI/GameEnd/EDJump").SetActive(true);
 		}
 		else if(!isHandicap){
@@ -1515,7 +1515,7 @@ public class GameManager : MonoBehaviour {
 		string napoleonName;
 
 		if(SingletonMonoBehaviour<DataManager>.Instance.characterLock[characterID[napoleonNum]]){
-			napoleonName = data.GetCharacterName((CHARASTER_ID)characterID[napoleonNum]);
+			napoleonName = data.GetCharacterName((CHARACTER)characterID[napoleonNum]);
 		}
 		else{
 			napoleonName = "？？？";
@@ -1550,7 +1550,7 @@ public class GameManager : MonoBehaviour {
 				playerName[i] = "？？？";
 			}
 			else{	//ロックされていなければ名前をゲット
-				playerName[i] = data.GetCharacterName((CHARASTER_ID)characterID[i]);
+				playerName[i] = data.GetCharacterName((CHARACTER)characterID[i]);
 			}
 
 			if(i != 0){
@@ -1570,7 +1570,7 @@ public class GameManager : MonoBehaviour {
 
 		string adjutantName;
 		if(SingletonMonoBehaviour<DataManager>.Instance.characterLock[characterID[adjutantNum]] && isFound){
-			adjutantName = data.GetCharacterName((CHARASTER_ID)characterID[adjutantNum]);
+			adjutantName = data.GetCharacterName((CHARACTER)characterID[adjutantNum]);
 		}
 		else{
 			adjutantName = "？？？";

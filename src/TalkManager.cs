@@ -126,6 +126,39 @@ public class TalkManager : MonoBehaviour {
 
     static bool isAdd = false;
 
+    //吹き出しを追加して、その行を一文字ずつ表示する
+    IEnumerator AddBalloon()
+    {
+        // After a title card two TextReads reach here; isAdd keeps the line from being added twice.
+        if (isAdd)
+        {
+            yield break;
+        }
+        isAdd = true;
+        try
+        {
+            GameObject obj = Instantiate(nextName == "Monologue" ? monologue : balloon);
+            obj.transform.SetParent(content.transform, false);
+            Text nameText = obj.transform.FindChild("Name").GetComponent<Text>();
+            nameText.text = nextName;
+            nameText.color = nextColor;
+            Text lineText = obj.transform.FindChild("Text").GetComponent<Text>();
+            lineText.text = string.Empty;
+            updateText = story[nowLine].ToCharArray();
+            for (int i = 0; i < updateText.Length; i++)
+            {
+                lineText.text += updateText[i];
+                yield return 0;
+            }
+            nowLine++;
+            isUpdate = false;
+        }
+        finally
+        {
+            isAdd = false;
+        }
+    }
+
 
 
     //立ち絵などを含めたストーリーの進行を設定する
