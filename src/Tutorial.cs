@@ -488,6 +488,8 @@ public class Tutorial : GameManager
             }
 
         }
+        // The talk waits after *:NapoleonCard until the kitty is in the hand.
+        talk.GetComponent<TutorialTalk>().TalkBack();
     }
 
     IEnumerator SelectPlayer()
