@@ -65,7 +65,8 @@ namespace Example
 					Engine.RunSeconds(seconds);
 					return "";
 				case "show":
-					return Show(rest.Length == 0 ? null : rest);
+					string shown = Show(rest.Length == 0 ? null : rest);
+					return shown.Length > 0 ? shown : "nothing shown at " + rest;
 				case "pause":
 					Engine.Pause(true);
 					return "paused";

@@ -20,7 +20,7 @@ namespace Example
 					SingletonMonoBehaviour<SceneJump>.Instance.LoadScene("Talk");
 				});
 				Ui.Label(chapter.transform, "Text", "第" + i + "話");
-				Ui.Img(chapter.transform, "New");
+				Ui.Label(chapter.transform, "New", "New");
 			}
 			Ui.Label(Ui.Img(panel, "SelectBackGround").transform, "Text");
 			Jump(panel, "Back", "Menu");
