@@ -139,9 +139,15 @@ public class TalkManager : MonoBehaviour {
         {
             GameObject obj = Instantiate(nextName == "Monologue" ? monologue : balloon);
             obj.transform.SetParent(content.transform, false);
-            Text nameText = obj.transform.FindChild("Name").GetComponent<Text>();
-            nameText.text = nextName;
-            nameText.color = nextColor;
+            // The newest balloon goes first, where OnClick scrolls the log to.
+            obj.transform.SetSiblingIndex(0);
+            // A monologue has no name plate.
+            if (obj.transform.FindChild("Name") != null)
+            {
+                Text nameText = obj.transform.FindChild("Name").GetComponent<Text>();
+                nameText.text = nextName;
+                nameText.color = nextColor;
+            }
             Text lineText = obj.transform.FindChild("Text").GetComponent<Text>();
             lineText.text = string.Empty;
             updateText = story[nowLine].ToCharArray();

@@ -8,7 +8,6 @@ namespace Example
 		static GameObject PrefabMonologue()
 		{
 			GameObject monologue = Ui.Img(null, "Monologue");
-			Ui.Label(monologue.transform, "Name");
 			Ui.Label(monologue.transform, "Text");
 			return monologue;
 		}

@@ -90,7 +90,7 @@ namespace UnityStandIn {
 			foreach(Coroutine c in routines.ToArray()){
 				if(!c.done && c.lastStep < frame){
 					if(!Active(c.owner)){
-						Finish(c);
+						Drop(c);
 					}
 					else if(Ready(c)){
 						Advance(c);
@@ -378,6 +378,15 @@ namespace UnityStandIn {
 			routines.Remove(c);
 		}
 
+		// A coroutine whose object is gone or hidden ends for good: its finally blocks run.
+		static void Drop(Coroutine c){
+			Finish(c);
+			IDisposable d = c.routine as IDisposable;
+			if(d != null){
+				d.Dispose();
+			}
+		}
+
 		static void Step(Coroutine c){
 			c.lastStep = frame;
 			c.waitFor = null;
@@ -488,7 +497,11 @@ namespace UnityStandIn {
 			MonoBehaviour b = c as MonoBehaviour;
 			if(!ReferenceEquals(b, null)){
 				behaviours.Remove(b);
-				StopRoutines(b, null, null);
+				foreach(Coroutine r in routines.ToArray()){
+					if(ReferenceEquals(r.owner, b)){
+						Drop(r);
+					}
+				}
 			}
 		}
 
