@@ -14,7 +14,9 @@ namespace Example
 			Jump(panel, "Record", "Record");
 			Jump(panel, "Rule", "Rule");
 			// GameTips finds its children and hides itself in Awake, so they come first.
-			GameObject tips = Ui.Img(panel, "GameTips");
+			GameObject tips = null;
+			Ui.Btn(panel, "Tips", delegate { tips.GetComponent<GameTips>().OnGameTips("Text/GameTips"); });
+			tips = Ui.Img(panel, "GameTips");
 			Ui.Label(tips.transform, "Text");
 			Ui.Label(tips.transform, "Page");
 			Ui.Btn(tips.transform, "Right", delegate { tips.GetComponent<GameTips>().OnRight(); });
@@ -22,8 +24,6 @@ namespace Example
 			Ui.Btn(tips.transform, "Close", delegate { tips.GetComponent<GameTips>().ExitGameTips(); });
 			tips.AddComponent<FileRead>();
 			tips.AddComponent<GameTips>();
-			Ui.Btn(panel, "Tips", delegate { tips.GetComponent<GameTips>().OnGameTips("Text/GameTips"); });
-			tips.transform.SetAsLastSibling();
 		}
 	}
 }

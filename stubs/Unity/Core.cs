@@ -371,10 +371,6 @@ namespace UnityEngine {
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
 
-		public void SetAsLastSibling(){
-			SetSiblingIndex(int.MaxValue);
-		}
-
 		public int GetSiblingIndex(){
 			if(ReferenceEquals(parentTransform, null)){
 				return Engine.Roots().IndexOf(owner);
