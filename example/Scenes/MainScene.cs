@@ -34,10 +34,10 @@ namespace Example
 			Transform ui = panel.Find("UI");
 
 			GameObject rule = Ui.Img(panel, "LocalRule");
-			foreach (string name in new string[] { "SameTwo", "Joker", "Stagger" })
-			{
-				Ui.Label(Ui.Label(Ui.Node(rule.transform, "BlackBoard").transform, name, name).transform, "OnOff");
-			}
+			Transform board = Ui.Node(rule.transform, "BlackBoard").transform;
+			Ui.Label(Ui.Label(board, "SameTwo", "セイムツー").transform, "OnOff");
+			Ui.Label(Ui.Label(board, "Joker", "ジョーカー").transform, "OnOff");
+			Ui.Label(Ui.Label(board, "Stagger", "よろめき").transform, "OnOff");
 			Ui.Btn(rule.transform, "OK", delegate { gm.SetStop(false); });
 			rule.AddComponent<StartRule>();
 
@@ -171,9 +171,8 @@ namespace Example
 				Ui.Label(Ui.Label(res.transform, "Char" + i).transform, "Text");
 			}
 			Ui.Img(res.transform, "ResultText");
-			Ui.Img(res.transform, "Panel");
 			Result result = res.AddComponent<Result>();
-			res.AddComponent<Button>().onClick.AddListener(result.WaitOff);
+			Ui.Btn(res.transform, "Panel", delegate { result.WaitOff(); });
 
 			Transform ui = Ui.Node(panel, "UI").transform;
 			GameObject cand = Ui.Img(ui, "Candidacy");
