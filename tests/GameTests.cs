@@ -1,0 +1,256 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Example;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// One game of Napoleon from Menu to the result, and the rules it rests on.
+	/// </summary>
+	public class GameTests : Table
+	{
+		[Fact]
+		public void AGameFromMenuToTheResultSavesTheRecords()
+		{
+			ToGame(Ordinary);
+			bool checkedDiscard = false;
+			PlayUntil(Over, delegate
+			{
+				// When play begins every hand holds ten cards and the two discarded are 2 to 9.
+				if (!checkedDiscard && Manager.GetState() == 1)
+				{
+					checkedDiscard = true;
+					bool[] seen = new bool[52];
+					for (int p = 1; p <= 5; p++)
+					{
+						Assert.Equal(10, Hand(p).Length);
+						foreach (CardData c in Hand(p))
+						{
+							seen[c.GetSuit() * 13 + c.GetRank() - 1] = true;
+						}
+					}
+					for (int n = 0; n < 52; n++)
+					{
+						Assert.True(seen[n] || (n % 13 >= 1 && n % 13 <= 8), "discarded " + n);
+					}
+				}
+			});
+			Assert.True(checkedDiscard);
+			Assert.True(Shown(panel + "UI/GameEnd/Button"));
+			Assert.Equal(1, PlayerPrefs.GetInt("PlayCount", 0));
+			Assert.Equal(1, Data.dailyGameCount);
+			int taken = 0;
+			for (int i = 1; i <= 5; i++)
+			{
+				taken += Host.Find(panel + "CharacterData/Player" + i + "/GetCard").transform.childCount;
+			}
+			Assert.Equal(20, taken);
+			Assert.Equal(Host.Find(panel + "CharacterData/Player1/GetCard").transform.childCount, PlayerPrefs.GetInt("GetCardCount", -1));
+			Assert.EndsWith("/" + Manager.GetNapoleonGoalNum(), Text(panel + "Result/SelectNum/Text"));
+			Assert.Empty(Hand(1));
+		}
+
+		[Fact]
+		public void ThePlayerBidsNamesTheAdjutantDiscardsAndFollowsSuit()
+		{
+			ToGame(delegate
+			{
+				Ordinary();
+				PlayerPrefsX.SetBool("CandidacyLock", true);
+			});
+			bid = true;
+			PlayUntil(delegate { return Shown(panel + "UI/Candidacy"); });
+			Tap(panel + "UI/Candidacy/Suit2");
+			Tap(panel + "UI/Candidacy/Down");
+			Tap(panel + "UI/Candidacy/Up");
+			Assert.Equal("ダイヤ 13枚", Text(panel + "UI/Candidacy/Num"));
+			PlayUntil(delegate { return Shown(panel + "UI/Adjutant"); });
+			Assert.Equal(0, Manager.GetNapoleonNum());
+			Assert.Equal(2, Manager.GetTrump());
+			Tap(panel + "UI/Adjutant/Suit3");
+			Tap(panel + "UI/Adjutant/Rank12");
+			Tap(panel + "UI/Adjutant/Decide");
+			Assert.False(Shown(panel + "UI/Adjutant"));
+			Wait(0.5f);
+			Assert.Equal("Q", Text(panel + "GameData/AdjutantCard/Text"));
+			int a, b, suit, rank;
+			Manager.GetNapoleonSelect(out a, out b, out suit, out rank);
+			Assert.Equal(3, suit);
+			Assert.Equal(12, rank);
+			PlayUntil(delegate { return Shown(panel + "UI/TrashCard"); });
+			Assert.Equal(12, Hand(1).Length);
+			Wait(0.1f);
+			Assert.Equal("この2枚でよろしいですか？", Text(panel + "UI/TrashCard/Text"));
+			Tap(panel + "UI/TrashCard/Yes");
+			int turns = 0;
+			PlayUntil(Over, delegate
+			{
+				CardData[] cards = Hand(1);
+				bool onTable = Host.Find(panel + "PlayerCard/Player2/Card") != null || Host.Find(panel + "PlayerCard/Player5/Card") != null;
+				if (Manager.GetState() != 1 || !onTable || Host.Find(panel + "PlayerCard/Player1/Card") != null || Array.Find(cards, delegate (CardData c) { return c.GetState() == CARDSTATE.SELECT; }) == null)
+				{
+					return;
+				}
+				// Holding the led suit, only it and the Joker may be played.
+				bool holds = Array.Exists(cards, delegate (CardData c) { return c.GetSuit() == Manager.GetNowSuit(); });
+				foreach (CardData c in cards)
+				{
+					bool may = !holds || c.GetSuit() == Manager.GetNowSuit() || c.GetSuit() == 4;
+					Assert.Equal(may, c.GetState() == CARDSTATE.SELECT);
+				}
+				turns++;
+			});
+			Assert.True(turns > 0);
+			Assert.Equal(1, Data.napoleonCount);
+			Assert.Equal(1, PlayerPrefs.GetInt("NapoleonCount", 0));
+		}
+
+		// Sets the game manager's trump (and so its back jack) and the led suit.
+		void Trump(int trump, int led)
+		{
+			foreach (string f in new string[] { "trump", "nowSuit" })
+			{
+				typeof(GameManager).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Manager, f == "trump" ? trump : led);
+			}
+			typeof(GameManager).GetMethod("SetBackJack", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Manager, null);
+		}
+
+		// A trick of five cards "suit_rank" judged by the game manager: the winner's seat and its name.
+		string Judge(int turn, params string[] trick)
+		{
+			int[] suit = new int[5];
+			int[] rank = new int[5];
+			int[] power = new int[5];
+			for (int i = 0; i < 5; i++)
+			{
+				CardData card = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Card"))).GetComponent<CardData>();
+				card.SetData(int.Parse(trick[i].Split('_')[0]), int.Parse(trick[i].Split('_')[1]));
+				suit[i] = card.GetSuit();
+				rank[i] = card.GetRank();
+				power[i] = card.GetPower();
+				UnityEngine.Object.Destroy(card.gameObject);
+			}
+			int top = (int)typeof(GameManager).GetMethod("Judge", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Manager, new object[] { suit, rank, power, turn });
+			return top + " " + typeof(GameManager).GetField("victoryText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Manager);
+		}
+
+		[Fact]
+		public void TricksAreJudgedByPowerAndTheLocalRules()
+		{
+			ToGame(Ordinary);
+			PlayUntil(delegate { return Shown(panel + "UI/CardShuffle"); });
+			// Hearts are trump, so the diamond jack is the back jack; clubs were led.
+			Trump(3, 1);
+			Assert.Equal("4 台札", Judge(1, "1_5", "1_9", "0_3", "2_4", "1_13"));
+			Assert.Equal("2 台札", Judge(1, "1_5", "1_13", "1_1", "0_4", "2_1"));
+			Assert.Equal("1 切り札", Judge(1, "1_5", "3_2", "1_1", "0_9", "2_4"));
+			Assert.Equal("3 オールマイティ", Judge(1, "1_5", "3_11", "2_11", "0_1", "3_1"));
+			Assert.Equal("1 正ジャック", Judge(1, "1_5", "3_11", "2_11", "3_1", "3_13"));
+			Assert.Equal("2 裏ジャック", Judge(1, "1_5", "3_13", "2_11", "3_1", "1_1"));
+			Assert.Equal("0 台札", Judge(1, "1_5", "4_1", "1_2", "0_4", "2_4"));
+			Data.isStagger = true;
+			Assert.Equal("3 よろめき", Judge(1, "1_5", "0_1", "1_2", "3_12", "2_4"));
+			Assert.Equal("1 正ジャック", Judge(1, "1_5", "3_11", "1_2", "3_12", "2_4"));
+			Data.isStagger = false;
+			Assert.Equal("1 オールマイティ", Judge(1, "1_5", "0_1", "1_2", "3_12", "2_4"));
+			Data.isSameTwo = true;
+			Assert.Equal("2 セイムツー", Judge(1, "1_5", "1_13", "1_2", "1_9", "1_1"));
+			Assert.Equal("4 台札", Judge(0, "1_5", "1_13", "1_2", "1_9", "1_1"));
+			Assert.Equal("0 正ジャック", Judge(1, "3_11", "3_2", "3_5", "3_6", "3_7"));
+		}
+
+		[Fact]
+		public void ComputerPlayersBidAndNameTheAdjutantFromTheirHands()
+		{
+			ToGame(Ordinary);
+			PlayUntil(delegate { return Shown(panel + "UI/CardShuffle"); });
+			CardData[] cards = Hand(2);
+			string[] strong = { "0_1", "0_11", "1_11", "0_2", "0_3", "0_4", "0_5", "3_2", "2_3", "2_4" };
+			for (int i = 0; i < 10; i++)
+			{
+				cards[i].SetData(int.Parse(strong[i].Split('_')[0]), int.Parse(strong[i].Split('_')[1]));
+			}
+			EnemyAI ai = Host.Find(panel + "CharacterData/Player2/HaveCard").GetComponent<EnemyAI>();
+			int suit, num;
+			// Spade A 4, six spades, the spade and club jacks 3 each: 16, so it bids up to 22.
+			ai.Decide(out suit, out num, 22, true);
+			Assert.Equal("0 22", suit + " " + num);
+			ai.Decide(out suit, out num, 23, true);
+			Assert.Equal("0 0", suit + " " + num);
+			ai.Decide(out suit, out num, 13, false);
+			Assert.Equal("0 13", suit + " " + num);
+			// After two bids it passes while the player still bids.
+			ai.Decide(out suit, out num, 14, false);
+			Assert.Equal("0 0", suit + " " + num);
+			ai.Decide(out suit, out num, 14, true);
+			Assert.Equal("0 14", suit + " " + num);
+
+			int a, b, aSuit, aRank;
+			Trump(0, 0);
+			ai.SelectNapoleonCard();
+			Manager.GetNapoleonSelect(out a, out b, out aSuit, out aRank);
+			Assert.Equal("0 13", aSuit + " " + aRank);
+			cards[2].SetData(3, 2);
+			ai.SelectNapoleonCard();
+			Manager.GetNapoleonSelect(out a, out b, out aSuit, out aRank);
+			Assert.Equal("1 11", aSuit + " " + aRank);
+			cards[0].SetData(3, 3);
+			ai.SelectNapoleonCard();
+			Manager.GetNapoleonSelect(out a, out b, out aSuit, out aRank);
+			Assert.Equal("0 1", aSuit + " " + aRank);
+		}
+
+		[Fact]
+		public void AHandicapGameSetsOnlyItsFlagsAndGoesBackToMenu()
+		{
+			ToGame();
+			Assert.Equal("ストーリーの三話を読むまでは\n戦績にはカウントされません。", Text(panel + "UI/Notice/Text"));
+			bool strong = false;
+			PlayUntil(delegate { return Application.loadedLevelName == "Menu"; }, delegate
+			{
+				// The handicap deal gives the player 9 to K of one suit.
+				CardData[] cards = Hand(1);
+				for (int s = 0; s < 4 && cards.Length == 10 && Manager.GetState() == 0; s++)
+				{
+					strong |= Array.FindAll(cards, delegate (CardData c) { return c.GetSuit() == s && c.GetRank() >= 9; }).Length == 5;
+				}
+			});
+			Assert.True(strong);
+			Assert.True(PlayerPrefsX.GetBool("HandicapGame", false));
+			Assert.False(PlayerPrefsX.GetBool("HandicapNapoleonGame", false));
+			Assert.Equal(0, PlayerPrefs.GetInt("PlayCount", 0));
+			Assert.Equal(0, Data.playCount);
+		}
+
+		[Fact]
+		public void WhenAllFivePassTheCardsAreDealtAgain()
+		{
+			ToGame(Ordinary);
+			PlayUntil(delegate { return Shown(panel + "UI/CardShuffle"); });
+			// Weak hands: at most three of a suit, no spade A, no jack.
+			for (int p = 2; p <= 5; p++)
+			{
+				CardData[] cards = Hand(p);
+				for (int i = 0; i < 10; i++)
+				{
+					cards[i].SetData(i % 4, 2 + i % 6);
+				}
+			}
+			Tap(panel + "UI/CardShuffle/No");
+			Assert.True(Until(delegate { return Shown(panel + "UI/Notice"); }));
+			for (int p = 2; p <= 5; p++)
+			{
+				Assert.Equal("パス", Text(panel + "CPU_Candidacy/Player" + p + "/Text"));
+			}
+			Assert.Equal("全員パスだったので\n仕切り直します。", Text(panel + "UI/Notice/Text"));
+			Assert.Empty(Hand(2));
+			Tap(panel + "UI/Notice");
+			Assert.False(Shown(panel + "CPU_Candidacy/Player2"));
+			Assert.True(Until(delegate { return Hand(1).Length == 10 && Hand(5).Length == 10; }));
+			PlayUntil(delegate { return Manager.GetState() == 1; });
+		}
+	}
+}

@@ -1,0 +1,105 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Example;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// A player at the Main table: answers whatever the game waits for with taps.
+	/// </summary>
+	public abstract class Table : Play
+	{
+		protected const string panel = "Canvas/Panel/";
+		protected const string hand = panel + "CharacterData/Player1/HaveCard";
+
+		// How the player bids when the Candidacy dialog opens; pass when false.
+		protected bool bid;
+
+		protected GameManager Manager
+		{
+			get { return GameObject.Find("GameManager").GetComponent<GameManager>(); }
+		}
+
+		protected CardData[] Hand(int player)
+		{
+			Transform t = Host.Find(panel + "CharacterData/Player" + player + "/HaveCard").transform;
+			CardData[] cards = new CardData[t.childCount];
+			for (int i = 0; i < cards.Length; i++)
+			{
+				cards[i] = t.GetChild(i).GetComponent<CardData>();
+			}
+			return cards;
+		}
+
+		// Taps what the game waits for; false when it waits for nothing the player does.
+		protected bool Answer()
+		{
+			string[] dialogs = { "UI/Notice", "LocalRule/OK", "UI/CardShuffle/No", "UI/Adjutant/Decide", "UI/TrashCard/Yes" };
+			foreach (string d in dialogs)
+			{
+				if (Shown(panel + d))
+				{
+					Tap(panel + d);
+					return true;
+				}
+			}
+			if (Host.Find(panel + "Talk").GetComponent<Image>().enabled)
+			{
+				Tap(panel + "Talk");
+				return true;
+			}
+			if (Shown(panel + "UI/Candidacy"))
+			{
+				Tap(panel + (bid ? "UI/Candidacy/Candidacy" : "UI/Candidacy/Pass"));
+				return true;
+			}
+			CardData[] cards = Hand(1);
+			for (int i = 0; i < cards.Length; i++)
+			{
+				if (cards[i].GetState() == CARDSTATE.SELECT && !cards[i].GetSelect())
+				{
+					Tap(hand + "/Card", i);
+					return true;
+				}
+			}
+			return false;
+		}
+
+		// Plays on until done, checking each turn of the player against the follow-suit rule.
+		protected void PlayUntil(Func<bool> done, Action each = null)
+		{
+			for (int i = 0; i < 20000 && !done(); i++)
+			{
+				if (each != null)
+				{
+					each();
+				}
+				if (!Answer())
+				{
+					Wait(0.1f);
+				}
+			}
+			Assert.True(done());
+		}
+
+		protected bool Over()
+		{
+			return Application.loadedLevelName != "Main" || Shown(panel + "UI/GameEnd/Button") || Shown(panel + "UI/GameEnd/EDJump");
+		}
+
+		// From Menu into a game.
+		protected void ToGame(Action prefs = null)
+		{
+			ToMenu(prefs);
+			Go("Canvas/Panel/Game", "Main");
+		}
+
+		// Story 3 read: the ordinary game, counted in the records.
+		protected static void Ordinary()
+		{
+			PlayerPrefsX.SetBoolArray("ReadStory", new bool[] { true, true, true, false, false, false, false, false, false, false });
+		}
+	}
+}
