@@ -151,3 +151,31 @@ namespace Tests
 		}
 	}
 }
+
+namespace Tests
+{
+	public class EndingTests : Table
+	{
+		[Fact]
+		public void AWinAsNapoleonOpensTheAdjutantsUnseenEnding()
+		{
+			ToGame(delegate
+			{
+				SavedLastTrick();
+				PlayerPrefsX.SetBoolArray("EDLock", new bool[] { false, true, false, false, false, false, false });
+			});
+			PlayUntil(Over);
+			Assert.True(Shown(panel + "UI/GameEnd/EDJump"));
+			Assert.False(Shown(panel + "UI/GameEnd/Button"));
+			Assert.True(PlayerPrefsX.GetBoolArray("TalkED", false, 7)[1]);
+			Go(panel + "UI/GameEnd/EDJump", "Talk");
+			Assert.Equal("MisaED", Data.storyName);
+			for (int i = 0; i < 60 && Application.loadedLevelName == "Talk"; i++)
+			{
+				Host.Execute("tap Canvas/Panel/TapArea");
+				Wait(1.5f);
+			}
+			Assert.Equal("Menu", Application.loadedLevelName);
+		}
+	}
+}
