@@ -118,6 +118,14 @@ namespace Tests
 			typeof(GameManager).GetMethod("SetBackJack", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Manager, null);
 		}
 
+		int Power(string card)
+		{
+			CardData data = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Card"))).GetComponent<CardData>();
+			data.SetData(int.Parse(card.Split('_')[0]), int.Parse(card.Split('_')[1]));
+			UnityEngine.Object.Destroy(data.gameObject);
+			return data.GetPower();
+		}
+
 		// A trick of five cards "suit_rank" judged by the game manager: the winner's seat and its name.
 		string Judge(int turn, params string[] trick)
 		{
@@ -126,12 +134,9 @@ namespace Tests
 			int[] power = new int[5];
 			for (int i = 0; i < 5; i++)
 			{
-				CardData card = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Card"))).GetComponent<CardData>();
-				card.SetData(int.Parse(trick[i].Split('_')[0]), int.Parse(trick[i].Split('_')[1]));
-				suit[i] = card.GetSuit();
-				rank[i] = card.GetRank();
-				power[i] = card.GetPower();
-				UnityEngine.Object.Destroy(card.gameObject);
+				suit[i] = int.Parse(trick[i].Split('_')[0]);
+				rank[i] = int.Parse(trick[i].Split('_')[1]);
+				power[i] = Power(trick[i]);
 			}
 			int top = (int)typeof(GameManager).GetMethod("Judge", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Manager, new object[] { suit, rank, power, turn });
 			return top + " " + typeof(GameManager).GetField("victoryText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Manager);
@@ -144,6 +149,8 @@ namespace Tests
 			PlayUntil(delegate { return Shown(panel + "UI/CardShuffle"); });
 			// Hearts are trump, so the diamond jack is the back jack; clubs were led.
 			Trump(3, 1);
+			Assert.Equal("100 99 98 40 28 27 18 14 9 0", string.Join(" ", Array.ConvertAll(
+				new string[] { "0_1", "3_11", "2_11", "3_1", "3_2", "1_1", "1_5", "2_1", "0_9", "4_1" }, Power)));
 			Assert.Equal("4 台札", Judge(1, "1_5", "1_9", "0_3", "2_4", "1_13"));
 			Assert.Equal("2 台札", Judge(1, "1_5", "1_13", "1_1", "0_4", "2_1"));
 			Assert.Equal("1 切り札", Judge(1, "1_5", "3_2", "1_1", "0_9", "2_4"));
