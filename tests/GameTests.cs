@@ -85,6 +85,8 @@ namespace Tests
 			Wait(0.1f);
 			Assert.Equal("この2枚でよろしいですか？", Text(panel + "UI/TrashCard/Text"));
 			Tap(panel + "UI/TrashCard/Yes");
+			Assert.True(Until(delegate { return !Shown(panel + "UI/TrashCard"); }, 5));
+			Assert.Equal(10, Hand(1).Length);
 			int turns = 0;
 			PlayUntil(Over, delegate
 			{

@@ -42,6 +42,8 @@ namespace Tests
 				if (Shown(panel + d))
 				{
 					Tap(panel + d);
+					// The discard dialog stays up while the cards go; a player waits for it.
+					Until(delegate { return !Shown(panel + d); }, 5);
 					return true;
 				}
 			}

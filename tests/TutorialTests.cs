@@ -34,6 +34,7 @@ namespace Tests
 			if (Shown(panel + "UI/TrashCard"))
 			{
 				Tap(panel + (trashNo-- > 0 ? "UI/TrashCard/No" : "UI/TrashCard/Yes"));
+				Until(delegate { return !Shown(panel + "UI/TrashCard"); }, 5);
 				return true;
 			}
 			if (Shown(panel + "Talk"))
