@@ -259,10 +259,6 @@ namespace UnityEngine {
 		public void StopCoroutine(IEnumerator routine){
 			Engine.StopRoutines(this, null, routine);
 		}
-
-		public void StopAllCoroutines(){
-			Engine.StopRoutines(this, null, null);
-		}
 	}
 
 	// position = parent position + localPosition; scale and rotation are kept but do not enter it.
@@ -369,13 +365,6 @@ namespace UnityEngine {
 			List<Transform> list = parentTransform.children;
 			list.Remove(this);
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-		}
-
-		public int GetSiblingIndex(){
-			if(ReferenceEquals(parentTransform, null)){
-				return Engine.Roots().IndexOf(owner);
-			}
-			return parentTransform.children.IndexOf(this);
 		}
 
 		// A snapshot: loops may destroy or move children while walking.

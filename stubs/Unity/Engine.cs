@@ -110,12 +110,6 @@ namespace UnityStandIn {
 			}
 		}
 
-		public static void RunFrames(int n){
-			for(int i = 0; i < n; i++){
-				Frame();
-			}
-		}
-
 		public static void RunSeconds(float seconds){
 			double end = time + seconds;
 			while(time + 1e-6 < end){

@@ -190,7 +190,6 @@ namespace UnityEngine {
 		public static readonly List<string> Played = new List<string>();
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		bool playing;
 		double startTime;
 
@@ -278,25 +277,6 @@ namespace UnityEngine {
 
 		public static void SetString(string key, string value){
 			Set(key, 's', value ?? "");
-		}
-
-		public static bool HasKey(string key){
-			if(entries == null){
-				Load();
-			}
-			return entries.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key){
-			if(HasKey(key)){
-				entries.Remove(key);
-				Save();
-			}
-		}
-
-		public static void DeleteAll(){
-			entries = new Dictionary<string, string>();
-			Save();
 		}
 
 		public static void Save(){

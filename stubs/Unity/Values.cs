@@ -236,10 +236,6 @@ namespace UnityEngine {
 			Write("", message);
 		}
 
-		public static void LogWarning(object message){
-			Write("Warning: ", message);
-		}
-
 		public static void LogError(object message){
 			Write("Error: ", message);
 		}
