@@ -261,5 +261,66 @@ namespace Tests
 			Assert.True(Until(delegate { return Hand(1).Length == 10 && Hand(5).Length == 10; }));
 			PlayUntil(delegate { return Manager.GetState() == 1; });
 		}
+
+		[Fact]
+		public void TheTableShowsCapturedCardsTheRankChartTipsAndTheGoal()
+		{
+			ToGame(Ordinary);
+			PlayUntil(delegate { return Manager.GetTurn() >= 3 && !Shown(panel + "UI/Notice") && Array.Exists(Hand(1), delegate (CardData c) { return c.GetState() == CARDSTATE.SELECT; }); });
+			int napoleon = Manager.GetNapoleonNum() + 1;
+			int taken = Host.Find(panel + "CharacterData/Player" + napoleon + "/GetCard").transform.childCount;
+			if (!Manager.GetFound())
+			{
+				Assert.StartsWith(taken + "/", Text(panel + "GameData/GoalNum"));
+			}
+			Assert.EndsWith("/" + Manager.GetNapoleonGoalNum() + "枚", Text(panel + "GameData/GoalNum"));
+			Assert.Equal(taken.ToString(), Text(panel + "CharacterData/Player" + napoleon + "/GetCardText"));
+			Tap(panel + "CharacterData/Player" + napoleon + "/GetCard");
+			Assert.EndsWith("の獲得絵札", Text(panel + "UI/GetCard/PlayerName"));
+			Transform slots = Host.Find(panel + "UI/GetCard/CardObj").transform;
+			Assert.Equal(taken, CountShown(slots));
+			Tap(panel + "UI/GetCard");
+			Assert.False(Shown(panel + "UI/GetCard"));
+			Tap(panel + "PlayerUI/CardRank");
+			Assert.Equal("Image/UI/suit_" + Manager.GetTrump(), Host.Find(panel + "UI/RankData/TrumpSuit").GetComponent<Image>().sprite.name);
+			Assert.Equal("Image/UI/suit_" + Manager.GetBackJack(), Host.Find(panel + "UI/RankData/BackJackSuit").GetComponent<Image>().sprite.name);
+			Tap(panel + "UI/RankData");
+			Assert.False(Shown(panel + "UI/RankData"));
+			Tap(panel + "PlayerUI/Tips2");
+			Assert.Contains("ナポレオンとは", Text(panel + "UI/Tips/Text"));
+			Tap(panel + "UI/Tips");
+			Assert.False(Shown(panel + "UI/Tips"));
+		}
+
+		int CountShown(Transform slots)
+		{
+			int n = 0;
+			foreach (Transform t in slots)
+			{
+				n += t.GetComponent<Image>().color == Color.white ? 1 : 0;
+			}
+			return n;
+		}
+
+		[Fact]
+		public void TheAdjutantIsRevealedWhenItsCardIsPlayed()
+		{
+			ToGame(delegate { SavedLastTrick(false); });
+			PlayUntil(delegate { return Shown(panel + "UI/AdjutantFound"); });
+			Assert.True(Until(delegate { return Host.Find(panel + "Talk").GetComponent<Image>().enabled; }, 5));
+			Assert.Equal("村戸田一路", Text(panel + "Talk/NapoleonBalloon/Name/Text"));
+			Assert.Equal("番井三太", Text(panel + "Talk/OtherBalloon/Name/Text"));
+			Tap(panel + "Talk");
+			Assert.True(Until(delegate { return Shown(panel + "UI/Notice"); }, 5));
+			Assert.Equal("サンタ", Text(panel + "GameData/AdjutantName"));
+			Assert.Equal(Color.red, Host.Find(panel + "CharacterData/Player3/Name").GetComponent<Text>().color);
+			Assert.Equal("cpuwaku-n", Host.Find(panel + "EnemyFrame/Player3").GetComponent<Image>().sprite.name);
+			Assert.True(Manager.GetFound());
+			// The winner's face is happy, the others' sad.
+			Assert.Equal("Image/Talk/Character/Face/Itiro_1", Host.Find(panel + "Face/Player1").GetComponent<Image>().sprite.name);
+			Assert.Equal("Image/Talk/Character/Face/Misa_3", Host.Find(panel + "Face/Player2").GetComponent<Image>().sprite.name);
+			PlayUntil(Over);
+			Assert.Equal(1, Data.napoleonWinCount);
+		}
 	}
 }

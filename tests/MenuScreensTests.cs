@@ -17,8 +17,12 @@ namespace Tests
 			Assert.True(Shown("Canvas/Splash"));
 			Assert.True(Host.Find("AdfurikunUtility").GetComponent<AdfurikunUtility>().isShowingBanner(0));
 			float alpha = Host.Find("Canvas/Panel/Start").GetComponent<Image>().color.a;
-			Wait(0.5f);
+			Rect scroll = Host.Find("Canvas/Panel/BackGround").GetComponent<RawImage>().uvRect;
+			string tap = Host.Find("Canvas/Panel/Start/Tap").GetComponent<Image>().sprite.name;
+			Wait(1.1f);
 			Assert.NotEqual(alpha, Host.Find("Canvas/Panel/Start").GetComponent<Image>().color.a);
+			Assert.NotEqual(scroll.x, Host.Find("Canvas/Panel/BackGround").GetComponent<RawImage>().uvRect.x);
+			Assert.NotEqual(tap, Host.Find("Canvas/Panel/Start/Tap").GetComponent<Image>().sprite.name);
 			Tap("Canvas/Panel/Credit");
 			Assert.True(Shown("Canvas/Panel/CreditPopup"));
 			Tap("Canvas/Panel/CreditPopup/Close");

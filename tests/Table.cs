@@ -104,14 +104,15 @@ namespace Tests
 			PlayerPrefsX.SetBoolArray("ReadStory", new bool[] { true, true, true, false, false, false, false, false, false, false });
 		}
 
-		// A game left during its last trick, as GameSave writes it: the player napoleon with Misa
+		// A game left before its last trick, as GameSave writes it: the player napoleon with Misa
 		// (seat 2) as the found adjutant; the player leads the spade A, so napoleon takes 17 of 13.
-		protected void SavedLastTrick()
+		// Unfound, the adjutant card is Santa's (seat 3) club 3, played in that trick.
+		protected void SavedLastTrick(bool found = true)
 		{
 			System.IO.File.WriteAllText(System.IO.Path.Combine(saveDir, "GameData.csv"),
 				"Player1Have:,0,0_1\nPlayer2Have:,1,1_2\nPlayer3Have:,2,1_3\nPlayer4Have:,3,1_4\nPlayer5Have:,4,1_5\n" +
 				"Player1Get:,0_10,0_11,0_12,0_13,1_10,1_11,1_12,1_13,1_1,2_10,2_11,2_12,2_13\nPlayer2Get:,3_10,3_11,3_12\nPlayer3Get:,3_13\nPlayer4Get:\nPlayer5Get:,2_1,3_1\n" +
-				"FieldCard:,0_0,0_0,0_0,0_0,0_0\nNapoleon:,0,1\nNapoleonSelect:,0_13,3_12\nTurn:,9,0,True");
+				"FieldCard:,0_0,0_0,0_0,0_0,0_0\n" + (found ? "Napoleon:,0,1\nNapoleonSelect:,0_13,3_12\nTurn:,9,0,True" : "Napoleon:,0,2\nNapoleonSelect:,0_13,1_3\nTurn:,9,0,False"));
 			Ordinary();
 			PlayerPrefsX.SetBool("GameSave", true);
 		}
