@@ -253,9 +253,9 @@ namespace UnityStandIn {
 			for(int i = 0; i < tree.Count; i++){
 				bool now = tree[i].activeInHierarchy;
 				if(was[i] && !now){
-					foreach(Component c in tree[i].components.ToArray()){
-						if(c is MonoBehaviour){
-							StopRoutines((MonoBehaviour)c, null, null);
+					foreach(Coroutine r in routines.ToArray()){
+						if(ReferenceEquals(r.owner.owner, tree[i])){
+							Drop(r);
 						}
 					}
 				}
