@@ -402,6 +402,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 			MaxVitality ();
 			itemUseCount ++;
 			PlayerPrefsX.SetInt ("ItemUseCount", itemUseCount);
+			PlayerPrefsX.SetInt ("CureItem", Instance.cureItemNum);
 		}
 	}
 

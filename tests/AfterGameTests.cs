@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;
@@ -122,6 +123,7 @@ namespace Tests
 			Assert.Equal("×2", Text(end + "VitalityLost/Item/Text"));
 			Tap(end + "VitalityLost/UseItem");
 			Assert.Equal(1, Data.GetCureItemNum());
+			Assert.Contains("CureItem=i:1", File.ReadAllText(Path.Combine(saveDir, "prefs.txt")));
 			Assert.Equal(2, Data.GetVitality());
 			Assert.Equal(1, Data.itemUseCount);
 			Assert.True(Until(delegate { return Data.oldSceneName == "Main"; }, 3));
