@@ -1532,13 +1532,42 @@ public class GameManager : MonoBehaviour {
 		turnPlayer = int.Parse(turnData[2]);
 		isFound = bool.Parse(turnData[3]);	//副官を見つけたかどうか
 
-		// The lead suit is taken from the first filled seat that follows an empty seat. When no
-		// seat is empty or Player1 led, nowSuit keeps its prior value.
-		for(int i = 0;i < 4;i++){
-			if(!GameObject.Find("Canvas/Panel/PlayerCard/Player" + (i+1) + "/Card") &&
-				GameObject.Find("Canvas/Panel/PlayerCard/Player" + (i+2) + "/Card")){
-				nowSuit = GameObject.Find("Canvas/Panel/PlayerCard/Player" + (i+2) + "/Card").GetComponent<CardData>().GetSuit();
+		// The trick's leader is the filled seat whose previous seat round the table (Player5
+		// before Player1) is empty; with all five cards down it is the saved turn player.
+		int fieldCardNum = 0;
+		int leader = turnPlayer;
+		for(int i = 0;i < 5;i++){
+			if(GameObject.Find("Canvas/Panel/PlayerCard/Player" + (i+1) + "/Card")){
+				fieldCardNum++;
+				if(!GameObject.Find("Canvas/Panel/PlayerCard/Player" + ((i+4)%5+1) + "/Card")){
+					leader = i;
+				}
 			}
+		}
+		if(fieldCardNum > 0 && fieldCardNum < 5 &&
+		   characterData[leader].transform.FindChild("HaveCard").childCount == characterData[(leader+4)%5].transform.FindChild("HaveCard").childCount){
+			// Hands of one size: the trick was over and its cards were going to the winner, the
+			// saved turn player. The rest of them are taken, and play goes on with the next trick.
+			GameObject getCardPos = characterData[turnPlayer].transform.FindChild("GetCard").gameObject;
+			for(int i = 0;i < 5;i++){
+				GameObject playCard = GameObject.Find("Canvas/Panel/PlayerCard/Player" + (i+1) + "/Card");
+				if(playCard && (playCard.GetComponent<CardData>().GetRank() >= 10 || playCard.GetComponent<CardData>().GetRank() == 1)){	//数字が10以上とエースを獲得
+					playCard.transform.position = getCardPos.transform.position + Vector3.right*getCardPos.transform.childCount*(turnPlayer == 0 ? 0.1f : 0.05f);
+					playCard.transform.SetParent(getCardPos.transform);
+					playCard.transform.localScale = getScale;
+				}
+				else if(playCard){
+					Destroy(playCard);
+				}
+			}
+			turn = turn + 1;	//ターンを進める
+		}
+		else if(fieldCardNum > 0){	//場札のある手番を再開する
+			nowSuit = GameObject.Find("Canvas/Panel/PlayerCard/Player" + (leader+1) + "/Card").GetComponent<CardData>().GetSuit();
+			if(nowSuit == 4){	//ジョーカーの台札は切り札
+				nowSuit = trump;
+			}
+			turnPlayer = (leader + fieldCardNum) % 5;	//台札の人から出した枚数分進める
 		}
 
 		for(int i = 0;i < characterData.Length;i++){	
