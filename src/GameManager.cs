@@ -1551,12 +1551,16 @@ public class GameManager : MonoBehaviour {
 			GameObject getCardPos = characterData[turnPlayer].transform.FindChild("GetCard").gameObject;
 			for(int i = 0;i < 5;i++){
 				GameObject playCard = GameObject.Find("Canvas/Panel/PlayerCard/Player" + (i+1) + "/Card");
-				if(playCard && (playCard.GetComponent<CardData>().GetRank() >= 10 || playCard.GetComponent<CardData>().GetRank() == 1)){	//数字が10以上とエースを獲得
+				if(!playCard){
+					continue;
+				}
+				int rank = playCard.GetComponent<CardData>().GetRank();
+				if(rank >= 10 || rank == 1){	//数字が10以上とエースを獲得
 					playCard.transform.position = getCardPos.transform.position + Vector3.right*getCardPos.transform.childCount*(turnPlayer == 0 ? 0.1f : 0.05f);
 					playCard.transform.SetParent(getCardPos.transform);
 					playCard.transform.localScale = getScale;
 				}
-				else if(playCard){
+				else{
 					Destroy(playCard);
 				}
 			}
