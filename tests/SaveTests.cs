@@ -69,19 +69,6 @@ namespace Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("PlayCount", 0));
 		}
 
-		// A game left with cards on the table, as GameSave writes it: the five hands, then the rest.
-		void SavedMidTrick(string[] hands, string rest)
-		{
-			string save = "";
-			for (int p = 0; p < 5; p++)
-			{
-				save += "Player" + (p + 1) + "Have:," + p + "," + hands[p] + "\n";
-			}
-			File.WriteAllText(SaveFile, save + rest);
-			Ordinary();
-			PlayerPrefsX.SetBool("GameSave", true);
-		}
-
 		string Card(string path)
 		{
 			GameObject card = Host.Find(path);
@@ -100,7 +87,7 @@ namespace Tests
 			string[] left = Enumerable.Range(0, 52).Select(n => n / 13 + "_" + (n % 13 + 1)).Except("0_2,0_9,1_2,1_3,1_4,1_5,1_6,1_7,1_10".Split(',')).ToArray();
 			ToGame(delegate
 			{
-				SavedMidTrick(Enumerable.Range(0, 5).Select(p => string.Join(",", left.Where((c, i) => i % 5 == (p + 3) % 5))).ToArray(),
+				Saved(Enumerable.Range(0, 5).Select(p => string.Join(",", left.Where((c, i) => i % 5 == (p + 3) % 5))).ToArray(),
 					"Player1Get:,1_10\nPlayer2Get:\nPlayer3Get:\nPlayer4Get:\nPlayer5Get:\nFieldCard:,0_2,0_9,0_0,0_0,0_0\nNapoleon:,0,2\nNapoleonSelect:,3_13,2_1\nTurn:,1,1,False");
 			});
 			PlayUntil(delegate { return Enumerable.Range(1, 5).All(p => Played(p) != null); });
@@ -114,7 +101,7 @@ namespace Tests
 			// Player1 led the heart 2 and Player2 followed; Player3 holds the heart 9 and the spade 3.
 			ToGame(delegate
 			{
-				SavedMidTrick(new string[] { "2_4", "2_6", "3_9,0_3", "2_7,0_4", "2_8,0_5" },
+				Saved(new string[] { "2_4", "2_6", "3_9,0_3", "2_7,0_4", "2_8,0_5" },
 					"Player1Get:,0_10,0_11,0_12,0_13,1_10,1_11,1_12,1_13,1_1,2_10,2_11,2_12,2_13\nPlayer2Get:,0_1,3_10,3_11,3_12\nPlayer3Get:,3_13\nPlayer4Get:\nPlayer5Get:,2_1,3_1\nFieldCard:,3_2,3_5,0_0,0_0,0_0\nNapoleon:,0,1\nNapoleonSelect:,0_13,0_1\nTurn:,8,2,True");
 			});
 			PlayUntil(delegate { return Played(3) != null; });
@@ -125,7 +112,7 @@ namespace Tests
 			// The trick was over and its cards were on their way to Player4, who leads the last one.
 			ToGame(delegate
 			{
-				SavedMidTrick(new string[] { "2_4", "2_6", "2_9", "2_7", "2_8" },
+				Saved(new string[] { "2_4", "2_6", "2_9", "2_7", "2_8" },
 					"Player1Get:,0_10,0_11,0_12,0_13,1_10,1_11,1_12,1_13,1_1,2_10,2_11,2_12,2_13\nPlayer2Get:,0_1,3_11,3_12\nPlayer3Get:,3_13\nPlayer4Get:\nPlayer5Get:,2_1,3_1\nFieldCard:,0_0,0_0,0_0,3_10,3_4\nNapoleon:,0,1\nNapoleonSelect:,0_13,0_1\nTurn:,8,3,True");
 			});
 			PlayUntil(delegate { return Enumerable.Range(1, 5).Any(p => Played(p) != null); });

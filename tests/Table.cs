@@ -109,10 +109,20 @@ namespace Tests
 		// Unfound, the adjutant card is Santa's (seat 3) club 3, played in that trick.
 		protected void SavedLastTrick(bool found = true)
 		{
-			System.IO.File.WriteAllText(System.IO.Path.Combine(saveDir, "GameData.csv"),
-				"Player1Have:,0,0_1\nPlayer2Have:,1,1_2\nPlayer3Have:,2,1_3\nPlayer4Have:,3,1_4\nPlayer5Have:,4,1_5\n" +
+			Saved(new string[] { "0_1", "1_2", "1_3", "1_4", "1_5" },
 				"Player1Get:,0_10,0_11,0_12,0_13,1_10,1_11,1_12,1_13,1_1,2_10,2_11,2_12,2_13\nPlayer2Get:,3_10,3_11,3_12\nPlayer3Get:,3_13\nPlayer4Get:\nPlayer5Get:,2_1,3_1\n" +
 				"FieldCard:,0_0,0_0,0_0,0_0,0_0\n" + (found ? "Napoleon:,0,1\nNapoleonSelect:,0_13,3_12\nTurn:,9,0,True" : "Napoleon:,0,2\nNapoleonSelect:,0_13,1_3\nTurn:,9,0,False"));
+		}
+
+		// A game left during play, as GameSave writes it: seat N's hand (character N), then the rest.
+		protected void Saved(string[] hands, string rest)
+		{
+			string save = "";
+			for (int p = 0; p < 5; p++)
+			{
+				save += "Player" + (p + 1) + "Have:," + p + "," + hands[p] + "\n";
+			}
+			System.IO.File.WriteAllText(System.IO.Path.Combine(saveDir, "GameData.csv"), save + rest);
 			Ordinary();
 			PlayerPrefsX.SetBool("GameSave", true);
 		}
