@@ -159,6 +159,7 @@ public class EnemyAI:MonoBehaviour {
 			}
 		}
 		if(trashNum < cardNum) {
+			yield return 0;
 			foreach(Transform child in transform) {
 				if(trashNum < cardNum) {
 					if(child.GetComponent<CardData>().GetRank() < 10 && child.GetComponent<CardData>().GetRank() > 1) {

@@ -263,6 +263,36 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AComputerNapoleonShortOfLowOffTrumpCardsStillDiscardsDownToTen()
+		{
+			ToGame(delegate
+			{
+				Ordinary();
+				PlayerPrefsX.SetBool("Joker", true);
+			});
+			PlayUntil(delegate { return Shown(panel + "UI/CardShuffle"); });
+			// Player2 holds strong hearts and no off-trump 2 to 9; the kitty gives it the spade 5,
+			// sorted before its hearts, so it must discard two hearts as well. The others are weak
+			// and pass, as the player does.
+			string[] strong = { "0_1", "2_11", "3_1", "3_2", "3_3", "3_4", "3_5", "3_6", "3_7", "3_11" };
+			for (int p = 2; p <= 5; p++)
+			{
+				CardData[] cards = Hand(p);
+				for (int i = 0; i < 10; i++)
+				{
+					cards[i].SetData(p == 2 ? int.Parse(strong[i].Split('_')[0]) : i % 4, p == 2 ? int.Parse(strong[i].Split('_')[1]) : 2 + i % 6);
+				}
+			}
+			for (int i = 1; i <= 3; i++)
+			{
+				Host.Find(panel + "CardPos/Card" + i + "/Card").GetComponent<CardData>().SetData(i - 1, i == 1 ? 5 : 13);
+			}
+			PlayUntil(delegate { return Manager.GetState() == 1; });
+			Assert.Equal("1 3", Manager.GetNapoleonNum() + " " + Manager.GetTrump());
+			Assert.Equal(10, Hand(2).Length);
+		}
+
+		[Fact]
 		public void TheTableShowsCapturedCardsTheRankChartTipsAndTheGoal()
 		{
 			ToGame(Ordinary);
