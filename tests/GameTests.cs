@@ -171,17 +171,36 @@ namespace Tests
 			Assert.Equal("0 正ジャック", Judge(1, "3_11", "3_2", "3_5", "3_6", "3_7"));
 		}
 
+		// Sets seat p's hand to the cards "suit_rank".
+		void SetHand(int p, params string[] hand)
+		{
+			CardData[] cards = Hand(p);
+			for (int i = 0; i < hand.Length; i++)
+			{
+				cards[i].SetData(int.Parse(hand[i].Split('_')[0]), int.Parse(hand[i].Split('_')[1]));
+			}
+		}
+
+		// Weak hands from seat `from` to 5: at most three of a suit, no spade A, no jack.
+		void Weak(int from)
+		{
+			for (int p = from; p <= 5; p++)
+			{
+				CardData[] cards = Hand(p);
+				for (int i = 0; i < 10; i++)
+				{
+					cards[i].SetData(i % 4, 2 + i % 6);
+				}
+			}
+		}
+
 		[Fact]
 		public void ComputerPlayersBidAndNameTheAdjutantFromTheirHands()
 		{
 			ToGame(Ordinary);
 			PlayUntil(delegate { return Shown(panel + "UI/CardShuffle"); });
+			SetHand(2, "0_1", "0_11", "1_11", "0_2", "0_3", "0_4", "0_5", "3_2", "2_3", "2_4");
 			CardData[] cards = Hand(2);
-			string[] strong = { "0_1", "0_11", "1_11", "0_2", "0_3", "0_4", "0_5", "3_2", "2_3", "2_4" };
-			for (int i = 0; i < 10; i++)
-			{
-				cards[i].SetData(int.Parse(strong[i].Split('_')[0]), int.Parse(strong[i].Split('_')[1]));
-			}
 			EnemyAI ai = Host.Find(panel + "CharacterData/Player2/HaveCard").GetComponent<EnemyAI>();
 			int suit, num;
 			// Spade A 4, six spades, the spade and club jacks 3 each: 16, so it bids up to 22.
@@ -239,15 +258,7 @@ namespace Tests
 		{
 			ToGame(Ordinary);
 			PlayUntil(delegate { return Shown(panel + "UI/CardShuffle"); });
-			// Weak hands: at most three of a suit, no spade A, no jack.
-			for (int p = 2; p <= 5; p++)
-			{
-				CardData[] cards = Hand(p);
-				for (int i = 0; i < 10; i++)
-				{
-					cards[i].SetData(i % 4, 2 + i % 6);
-				}
-			}
+			Weak(2);
 			Tap(panel + "UI/CardShuffle/No");
 			Assert.True(Until(delegate { return Shown(panel + "UI/Notice"); }));
 			for (int p = 2; p <= 5; p++)
@@ -274,15 +285,8 @@ namespace Tests
 			// Player2 holds strong hearts and no off-trump 2 to 9; the kitty gives it the spade 5,
 			// sorted before its hearts, so it must discard two hearts as well. The others are weak
 			// and pass, as the player does.
-			string[] strong = { "0_1", "2_11", "3_1", "3_2", "3_3", "3_4", "3_5", "3_6", "3_7", "3_11" };
-			for (int p = 2; p <= 5; p++)
-			{
-				CardData[] cards = Hand(p);
-				for (int i = 0; i < 10; i++)
-				{
-					cards[i].SetData(p == 2 ? int.Parse(strong[i].Split('_')[0]) : i % 4, p == 2 ? int.Parse(strong[i].Split('_')[1]) : 2 + i % 6);
-				}
-			}
+			SetHand(2, "0_1", "2_11", "3_1", "3_2", "3_3", "3_4", "3_5", "3_6", "3_7", "3_11");
+			Weak(3);
 			for (int i = 1; i <= 3; i++)
 			{
 				Host.Find(panel + "CardPos/Card" + i + "/Card").GetComponent<CardData>().SetData(i - 1, i == 1 ? 5 : 13);
