@@ -44,9 +44,9 @@ public class CutIn : MonoBehaviour
 			cutInObj.transform.position += Vector3.left * speed * Time.deltaTime;
 			yield return 0;
 		}
-		// Only the RawImage is hidden here; the child Image stays enabled until Start runs again
-		// or another caller hides it.
+		// Both are hidden again once the portrait is out.
 		this.GetComponent<RawImage>().enabled = false;
+		cutInObj.GetComponent<Image>().enabled = false;
 		yield return 0;
 	}
 

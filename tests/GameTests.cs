@@ -17,8 +17,13 @@ namespace Tests
 		{
 			ToGame(Ordinary);
 			bool checkedDiscard = false;
+			bool cutIn = false;
 			PlayUntil(Over, delegate
 			{
+				// A trump's cut-in portrait shows only while its back does.
+				GameObject back = Host.Find(panel + "CutInBack");
+				cutIn |= back.GetComponent<RawImage>().enabled;
+				Assert.Equal(back.GetComponent<RawImage>().enabled, back.transform.FindChild("CutIn").GetComponent<Image>().enabled);
 				// When play begins every hand holds ten cards and the two discarded are 2 to 9.
 				if (!checkedDiscard && Manager.GetState() == 1)
 				{
@@ -39,6 +44,7 @@ namespace Tests
 				}
 			});
 			Assert.True(checkedDiscard);
+			Assert.True(cutIn);
 			Assert.True(Shown(panel + "UI/GameEnd/Button"));
 			Assert.Equal(1, PlayerPrefs.GetInt("PlayCount", 0));
 			Assert.Equal(1, Data.dailyGameCount);
