@@ -129,7 +129,7 @@ public class TalkManager : MonoBehaviour {
     //吹き出しを追加して、その行を一文字ずつ表示する
     IEnumerator AddBalloon()
     {
-        // After a title card two TextReads reach here; isAdd keeps the line from being added twice.
+        // isAdd keeps a line from being added twice while its balloon is still being written.
         if (isAdd)
         {
             yield break;
@@ -196,16 +196,22 @@ public class TalkManager : MonoBehaviour {
                 else
                 {
                     // Both str[0] and str[1] are compared, so a non-All delete needs two names
-                    // before ")".
+                    // before ")". Both characters named on stage are faded by one delete (-1),
+                    // so the next line is read once.
+                    int target = -2;
                     for (int i = 0; i < charaName.Length; i++)
                     {
                         for (int num = 0; num < 2; num++)
                         {
                             if (str[num] == charaName[i])
                             {
-                                StartCoroutine(CharacterDelete(i));
+                                target = (target == -2 || target == i) ? i : -1;
                             }
                         }
+                    }
+                    if (target != -2)
+                    {
+                        StartCoroutine(CharacterDelete(target));
                     }
                 }
             }
@@ -278,8 +284,8 @@ public class TalkManager : MonoBehaviour {
                 string[] str = st.Split(',');
                 title.SetActive(true);
                 title.transform.FindChild("BG/Text").GetComponent<Text>().text = str[0];
-                // Advanced here because CloseTitle restarts TextRead without passing through
-                // another command.
+                // Advanced here because the waiting TextRead reads story[nowLine] again once
+                // CloseTitle lets it go on, without passing through another command.
                 nowLine++;
                 isStop = true;
             }
@@ -422,10 +428,8 @@ public class TalkManager : MonoBehaviour {
                 {
                     characterImage[i].color = new Color(1, 1, 1, alpha);
                     characterFace[i].color = new Color(1, 1, 1, alpha);
-                    // Alpha drops once per character per frame, so with two characters the fade
-                    // runs twice as fast as a single delete.
-                    alpha -= Time.deltaTime * 2;
                 }
+                alpha -= Time.deltaTime * 2;
                 yield return 0;
             }
             for (int i = 0; i < characterImage.Length; i++)
@@ -503,12 +507,12 @@ public class TalkManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Hidden by the title card's tap; nowLine was already moved past the title command.
+    /// Hidden by the title card's tap; nowLine was already moved past the title command, and the
+    /// TextRead that waits on isStop reads that line.
     /// </summary>
     public void CloseTitle()
     {
         title.SetActive(false);
         this.isStop = false;
-        StartCoroutine(TextRead());
     }
 }

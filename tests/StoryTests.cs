@@ -98,6 +98,33 @@ namespace Tests
 			Assert.Equal(1, Data.tutorialNum);
 		}
 
+		// Stories/TwoOnStage: Itiro and Misa are deleted by one command naming both, and a
+		// title card is followed by a one-character line.
+		[Fact]
+		public void DeletingBothCharactersOrClosingATitleCardReadsTheNextLineOnce()
+		{
+			ToMenu();
+			Go("Canvas/Panel/Story", "StorySelect");
+			// Opened as a chapter opens its story.
+			Data.SetStoryName("TwoOnStage");
+			SingletonMonoBehaviour<SceneJump>.Instance.LoadScene("Talk");
+			Assert.True(Until(delegate { return In("Talk"); }, 5));
+			string[] log = new string[0];
+			Read(delegate { return !In("Talk"); }, delegate
+			{
+				GameObject content = Host.Find("Canvas/Panel/Scroll View/Viewport/Content");
+				if (content != null)
+				{
+					log = new string[content.transform.childCount];
+					for (int i = 0; i < log.Length; i++)
+					{
+						log[i] = content.transform.GetChild(i).FindChild("Text").GetComponent<Text>().text;
+					}
+				}
+			});
+			Assert.Equal(new string[] { "ろくばんめ", "ごばんめ", "よ", "さんばんめ", "にばんめ", "いちばん" }, log);
+		}
+
 		[Fact]
 		public void SkipStopsAtATutorialCommand()
 		{
