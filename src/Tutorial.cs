@@ -844,6 +844,7 @@ public class Tutorial : GameManager
                 // taken to be the seat that played it.
                 if (suit[j] == adjutantData[0] && rank[j] == adjutantData[1] && napoleonNum != j)
                 {
+                    adjutantNum = j;
                     GameObject adjutantFound = GameObject.Find("Canvas/Panel/UI/AdjutantFound");
                     adjutantFound.SetActive(true);
                     yield return adjutantFound.GetComponent<AdjutantFound>().StartCoroutine("Move");
