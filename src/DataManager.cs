@@ -200,11 +200,11 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 	// Update is called once per frame
 	void Update ()
 	{
-		// Compares only the day-of-month with the last saved time. Because oldDateTime is reset
-		// inside the block, the reset runs once per changed day.
+		// Compares the date with the last saved time. Because oldDateTime is reset inside the
+		// block, the reset runs once per changed day.
 		DateTime tmpTime = DateTime.Now;
 		//日にちが変わった時に適応するところ
-		if (tmpTime.Day != Instance.oldDateTime.Day) {
+		if (tmpTime.Date != Instance.oldDateTime.Date) {
 			//体力を全回復する
 			MaxVitality ();
 			//動画の視聴回数を初期化する

@@ -285,9 +285,9 @@ public class EnemyAI:MonoBehaviour {
 						child.GetComponent<CardData>().StartCoroutine("PlayCard");
 						return;
 					}
-					// A 2 is played only when the same-two rule is on, every seat followed the led
-					// suit and no card of power 99 or more is out.
-					if(SingletonMonoBehaviour<DataManager>.Instance.isSameTwo && maxPower < 99 && getNum > 0 && child.GetComponent<CardData>().GetRank() == 2 && gameManager.GetTurn() > 0 && maxPutP == putCard.Length) {
+					// A 2 is played only when the same-two rule is on, the four other seats followed
+					// the led suit and no card of power 99 or more is out.
+					if(SingletonMonoBehaviour<DataManager>.Instance.isSameTwo && maxPower < 99 && getNum > 0 && child.GetComponent<CardData>().GetRank() == 2 && gameManager.GetTurn() > 0 && maxPutP == putCard.Length - 1) {
 						child.GetComponent<CardData>().StartCoroutine("PlayCard");
 						return;
 					}

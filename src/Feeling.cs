@@ -36,9 +36,8 @@ public class Feeling : MonoBehaviour {
 		while(loopTime < 0.5f) {
 			switch(id) {
 			case 0:
-				// Drifts up and toward the parent's x; the divide gives only the sign, so equal x
-				// values yield NaN.
-				GetComponent<RectTransform>().localPosition += new Vector3(((transform.parent.position.x - transform.position.x) / Mathf.Abs(transform.parent.position.x - transform.position.x)) * 5f,5,0) * Time.deltaTime;
+				// Drifts up and toward the parent's x (right when the two are equal).
+				GetComponent<RectTransform>().localPosition += new Vector3(Mathf.Sign(transform.parent.position.x - transform.position.x) * 5f,5,0) * Time.deltaTime;
 				break;
 			case 1:
 				// Shakes by resetting to the start position each frame plus a random offset.

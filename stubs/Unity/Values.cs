@@ -196,8 +196,9 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
-		public static float Abs(float f){
-			return Math.Abs(f);
+		// 1 for zero and above, else -1.
+		public static float Sign(float f){
+			return f >= 0 ? 1 : -1;
 		}
 
 		// t is clamped to 0..1.
