@@ -9,6 +9,7 @@ public class TrashCard : MonoBehaviour {
 
     GameManager gameManager;
     Text trashText;
+    bool isTrash;
 
     void Start()
     {
@@ -24,7 +25,12 @@ public class TrashCard : MonoBehaviour {
 
     public void OnYes()
     {
-        StartCoroutine(Trash());
+        // The dialog stays up while the cards go; a second tap starts no second discard.
+        if (!isTrash)
+        {
+            isTrash = true;
+            StartCoroutine(Trash());
+        }
     }
 
     /// <summary>
@@ -52,6 +58,7 @@ public class TrashCard : MonoBehaviour {
         gameManager.StartCoroutine("MainManager");
         gameManager.CardPositionReset();
         gameManager.SetDialogue(false);
+        isTrash = false;
     }
 
     /// <summary>

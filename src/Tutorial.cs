@@ -12,6 +12,7 @@ public class Tutorial : GameManager
     string[][] tutorialLabel;
     int handOffset;
     bool isStop;
+    bool isTrash;
     GameObject talk;
     IEnumerator mainCoroutine;
     bool isTutorial = true;
@@ -536,7 +537,12 @@ public class Tutorial : GameManager
     }
     public void TrashYes()
     {
-        StartCoroutine(Trash());
+        // The dialog stays up while the cards go; a second tap starts no second discard.
+        if (!isTrash)
+        {
+            isTrash = true;
+            StartCoroutine(Trash());
+        }
     }
     IEnumerator Trash()
     {
@@ -565,6 +571,7 @@ public class Tutorial : GameManager
         SetDialogue(false);
         talk.SetActive(true);
         talk.GetComponent<TutorialTalk>().TalkBack();
+        isTrash = false;
     }
     public void TrashNo()
     {

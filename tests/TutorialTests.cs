@@ -138,8 +138,16 @@ namespace Tests
 			trashNo = 0;
 			Assert.False(Shown(panel + "UI/TrashCard"));
 			Assert.True(Array.TrueForAll(Hand(1), delegate (CardData c) { return !c.GetSelect() && c.GetState() == CARDSTATE.SELECT; }));
+			// Yes tapped twice while the cards go: one discard, and the talk goes on from its next line.
+			PlayTutorial(delegate { return Shown(panel + "UI/TrashCard"); });
+			Tap(panel + "UI/TrashCard/Yes");
+			Tap(panel + "UI/TrashCard/Yes");
+			Assert.True(Until(delegate { return !Shown(panel + "UI/TrashCard"); }, 5));
+			Wait(3);
+			Assert.Equal(10, Hand(1).Length);
+			Assert.True(Shown(panel + "Talk/OtherBalloon"));
+			Assert.Equal("これで準備はおしまい！あとは普通に勝負するだけだよ。", Text(panel + "Talk/OtherBalloon/Text"));
 			PlayTutorial(delegate { return In("Talk"); });
-			Assert.Contains("これで準備はおしまい！あとは普通に勝負するだけだよ。", Log);
 			BackToTheStory("立候補の仕方は覚えたようだな。");
 		}
 	}
