@@ -90,7 +90,7 @@ namespace Tests
 			Assert.Equal(12, Hand(1).Length);
 			Wait(0.1f);
 			Assert.Equal("この2枚でよろしいですか？", Text(panel + "UI/TrashCard/Text"));
-			// A second tap while the cards go discards nothing more.
+			// A second tap while the cards go starts no second discard.
 			Tap(panel + "UI/TrashCard/Yes");
 			Tap(panel + "UI/TrashCard/Yes");
 			Assert.True(Until(delegate { return !Shown(panel + "UI/TrashCard"); }, 5));
